@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class multiPlayerType : MonoBehaviour
+{
+    public Players player;
+}
