@@ -77,7 +77,8 @@ public class MyTryAlwaysBoard : MonoBehaviour {
     void Start ()
     {
 
-        player = Players.Red;
+        // Lands on Red, the non-white side that MyComplexTry lets move first.
+        player = Players.Blue;
         SwitchPlayer(player);
         points = new Transform[9, 7];
         Hlines = new bool[points.GetLength(0), points.GetLength(1) - 1];
