@@ -17,15 +17,15 @@ public static class Scenes
     static readonly Action[] builders = { Intro, () => { }, Bot, Player, Online, Simple, Store, Test };
     const BindingFlags anyField = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
+    static bool registered;
+
     public static void Register()
     {
-        if (Host.scene == null)
+        for (int i = 0; i < names.Length && !registered; i++)
         {
-            for (int i = 0; i < names.Length; i++)
-            {
-                Host.Register(names[i], builders[i]);
-            }
+            Host.Register(names[i], builders[i]);
         }
+        registered = true;
     }
 
     static GameObject Make(string name, float x = 0, float y = 0, bool active = true)

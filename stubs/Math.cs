@@ -70,11 +70,6 @@ namespace UnityEngine
         {
             return HashCode.Combine(x, y, z);
         }
-
-        public override string ToString()
-        {
-            return "(" + x + ", " + y + ", " + z + ")";
-        }
     }
 
     /// <summary>Rotations are only carried from prefab to copy here.</summary>
