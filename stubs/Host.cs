@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -94,9 +95,9 @@ namespace UnityEngine
             {
                 return;
             }
-            foreach (Component c in g.components.ToArray())
+            foreach (MonoBehaviour script in g.GetComponents<MonoBehaviour>())
             {
-                if (c is MonoBehaviour script && !script.awoken)
+                if (!script.awoken)
                 {
                     script.awoken = true;
                     Call(script, "Awake");
@@ -164,17 +165,7 @@ namespace UnityEngine
             frame++;
             Time.deltaTime = frameLength * Time.timeScale;
             time += Time.deltaTime;
-            List<MonoBehaviour> scripts = new List<MonoBehaviour>();
-            foreach (GameObject g in objects)
-            {
-                foreach (Component c in g.components)
-                {
-                    if (c is MonoBehaviour script)
-                    {
-                        scripts.Add(script);
-                    }
-                }
-            }
+            MonoBehaviour[] scripts = objects.SelectMany(g => g.GetComponents<MonoBehaviour>()).ToArray();
             foreach (MonoBehaviour script in scripts)
             {
                 if (Running(script) && !script.started)

@@ -124,9 +124,9 @@ namespace UnityEngine
         public void SendMessage(string methodName)
         {
             bool received = false;
-            foreach (Component c in components.ToArray())
+            foreach (MonoBehaviour script in GetComponents<MonoBehaviour>())
             {
-                if (c is MonoBehaviour script && Host.Call(script, methodName))
+                if (Host.Call(script, methodName))
                 {
                     received = true;
                 }
