@@ -235,7 +235,7 @@ public static class Scenes
         MainCamera().AddComponent<test>();
     }
 
-    public static readonly string usage = "commands: load SCENE | drag X-Y X-Y | touch X-Y X-Y | click | press METHOD | wait SECONDS\n"
+    public static readonly string usage = "commands: load SCENE | drag X-Y X-Y | touch X-Y X-Y | hover X-Y | click | press METHOD | wait SECONDS\n"
         + "scenes: " + string.Join(", ", names);
 
     /// <summary>Plays one typed command; false, with nothing changed, when it is malformed.</summary>
@@ -259,6 +259,12 @@ public static class Scenes
             }
             Host.Pointer(from.Value, true, words[0] == "touch");
             Host.Pointer(to.Value, false, words[0] == "touch");
+            return true;
+        }
+        if (words.Length == 2 && words[0] == "hover" && OnScreen(words[1]) is Vector3 over)
+        {
+            Input.mousePosition = over;
+            Host.Frame();
             return true;
         }
         if (words.Length == 1 && words[0] == "click")

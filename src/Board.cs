@@ -100,6 +100,9 @@ public class Board : MonoBehaviour {
 
             }
         }
+        if (Input.GetMouseButtonUp(0)) {
+            startSelection = false;
+        }
         if (Input.touchCount > 0) {
             switch (Input.GetTouch(0).phase) {
                 case TouchPhase.Began:
@@ -304,16 +307,16 @@ public class Board : MonoBehaviour {
                             AddScore(player, 3);
                         } else if (PowerUpHandler.alreadyUsedCoordinates(x, y).Equals("dynamite")) {
                             DestroyOpponentRandomBox(player);
-                            return;
+                            continue;
                         } else if (PowerUpHandler.alreadyUsedCoordinates(x, y).Equals("dugout")) {
                             GiveOpponentRandomBox(player);
-                            return;
+                            continue;
                         } else if (PowerUpHandler.alreadyUsedCoordinates(x, y).Equals("clock")) {
                             GiveOpponentRandomBox(player);
-                            return;
+                            continue;
                         } else if (PowerUpHandler.alreadyUsedCoordinates(x, y).Equals("dizzy")) {
                             GiveOpponentRandomBox(player);
-                            return;
+                            continue;
                         }
                     }
 
@@ -356,6 +359,7 @@ public class Board : MonoBehaviour {
             } else {
                 Instantiate(boxExploitRed, allGenratedBoxes[opponentIndex[random]].box.transform.position, boxExploitRed.transform.rotation);
             }
+            AddScore(allGenratedBoxes[opponentIndex[random]].player, -5);
             Destroy(allGenratedBoxes[opponentIndex[random]].box);
             allGenratedBoxes.RemoveAt(opponentIndex[random]);
         }
@@ -377,6 +381,8 @@ public class Board : MonoBehaviour {
                 GameObject temp=  Instantiate(BoxRedPlayer, allGenratedBoxes[opponentIndex[random]].box.transform.position, BoxRedPlayer.transform.rotation);
                 allGenratedBoxes.Add(new MyBoxDataType(temp, player));
             }
+            AddScore(player, 5);
+            AddScore(allGenratedBoxes[opponentIndex[random]].player, -5);
             Destroy(allGenratedBoxes[opponentIndex[random]].box);
             allGenratedBoxes.RemoveAt(opponentIndex[random]);
         }

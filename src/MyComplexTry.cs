@@ -41,6 +41,10 @@ public class MyComplexTry : NetworkBehaviour {
                     CmdServerGenrateLine(isWhiteTurn, firstDot.name, select.name);
                 }
             }
+            if (Input.GetMouseButtonUp(0))
+            {
+                startSelection = false;
+            }
             if (Input.touchCount > 0)
             {
                 switch (Input.GetTouch(0).phase)
@@ -189,18 +193,24 @@ public class MyComplexTry : NetworkBehaviour {
             Vector3 secoundDotPosition = GameObject.Find(secoundName).transform.position;
             if (firstDotPosition.x != secoundDotPosition.x)
             {
-                CmdServerInstantiateLine("horizontal", (firstDotPosition.x + secoundDotPosition.x) / 2, firstDotPosition.y);
+                if (isLocalPlayer)
+                {
+                    CmdServerInstantiateLine("horizontal", (firstDotPosition.x + secoundDotPosition.x) / 2, firstDotPosition.y);
+                }
                 dataStorage.CallMakeLine(firstName, secoundName);
-                if (dataStorage.CheckForAllBoxes())
+                if (dataStorage.CheckForAllBoxes() && isLocalPlayer)
                 {
                     CmdchangeTurn(isWhiteTurn);
                 }
             }
             else
             {
-                CmdServerInstantiateLine("vertical", firstDotPosition.x, (firstDotPosition.y + secoundDotPosition.y) / 2);
+                if (isLocalPlayer)
+                {
+                    CmdServerInstantiateLine("vertical", firstDotPosition.x, (firstDotPosition.y + secoundDotPosition.y) / 2);
+                }
                 dataStorage.CallMakeLine(firstName, secoundName);
-                if (dataStorage.CheckForAllBoxes())
+                if (dataStorage.CheckForAllBoxes() && isLocalPlayer)
                 {
                     CmdchangeTurn(isWhiteTurn);
                 }
@@ -226,7 +236,7 @@ public class MyComplexTry : NetworkBehaviour {
     void RpcClientsInstantiateLine(string line, float x, float y)
     {
        
-            if (isWhiteTurn && isLocalPlayer)
+            if (isWhiteTurn)
             {
                 if (line.Equals("vertical"))
                 {

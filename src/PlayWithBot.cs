@@ -284,6 +284,10 @@ public class PlayWithBot : MonoBehaviour
                     }
 
                 }
+                if (Input.GetMouseButtonUp(0))
+                {
+                    startSelection = false;
+                }
                 // Mirrors the mouse path, using the first touch only.
                 if (Input.touchCount > 0)
                 {
@@ -717,14 +721,13 @@ public class PlayWithBot : MonoBehaviour
                             else if (PowerUpHandler.alreadyUsedCoordinates(i, j).Equals("duo-skip"))
                             {
                                 // The current player keeps the turn: the skip flag absorbs the
-                                // next switch, and returning here also bypasses the switch below.
-                                // Any box later in the scan that this line closed stays unmarked
-                                // until the next scan picks it up.
+                                // next switch, and the closed box also bypasses the switch below.
+                                // The scan goes on to any other box that this line closed.
                                 flagForWait= true;
                                 if( player== Players.Blue)
                                     skipTurn = true;
                                 else skipTurnForRed=true;
-                                return;
+                                continue;
                             }
                         }
 

@@ -49,6 +49,8 @@ public class mySimpleTry : NetworkBehaviour {
             temp.name = received + " box";
             dataStorage.storeData(temp);
         }
-        CmdchangeTurn(received);
+        if (isLocalPlayer) {
+            CmdchangeTurn(received);
+        }
     }
 }

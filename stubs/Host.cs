@@ -203,19 +203,22 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One frame with the pointer at a screen point, pressed there or moved there. A touch also
-        /// moves and presses the mouse, as Unity's simulateMouseWithTouches does.
+        /// One frame with the pointer at a screen point, pressed there or moved there; a mouse that
+        /// moved there lets go there. A touch also moves and presses the mouse, as Unity's
+        /// simulateMouseWithTouches does.
         /// </summary>
         public static void Pointer(Vector3 screen, bool press, bool touch)
         {
             Input.mousePosition = screen;
             Input.mouseButtonDown = press;
+            Input.mouseButtonUp = !press && !touch;
             if (touch)
             {
                 Input.touches.Add(new Touch { position = new Vector2(screen.x, screen.y), phase = press ? TouchPhase.Began : TouchPhase.Moved });
             }
             Frame();
             Input.mouseButtonDown = false;
+            Input.mouseButtonUp = false;
             Input.touches.Clear();
         }
     }

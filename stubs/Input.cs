@@ -24,11 +24,18 @@ namespace UnityEngine
         public static Vector3 mousePosition;
         /// <summary>Set by the host for the one frame in which the left button goes down.</summary>
         public static bool mouseButtonDown;
+        /// <summary>Set by the host for the one frame in which the left button goes up.</summary>
+        public static bool mouseButtonUp;
         public static readonly List<Touch> touches = new List<Touch>();
 
         public static bool GetMouseButtonDown(int button)
         {
             return button == 0 && mouseButtonDown;
+        }
+
+        public static bool GetMouseButtonUp(int button)
+        {
+            return button == 0 && mouseButtonUp;
         }
 
         public static int touchCount { get { return touches.Count; } }

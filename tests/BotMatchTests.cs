@@ -36,7 +36,7 @@ namespace Tests
         public void ADragBetweenNeighbourDotsDrawsTheLineAndPassesTheTurn()
         {
             PlayWithBot bot = BotMatch();
-            Do("drag 3-3 3-3", "drag 3-3 4-4");
+            Do("drag 3-3 3-3", "hover 3-4", "drag 3-3 4-4");
             Assert.Equal(0, Count("red line"));
             Assert.Equal(Players.Red, bot.player);
             Do("drag 3-3 3-4");

@@ -51,6 +51,7 @@ namespace Tests
         {
             Do("load online");
             MyTryAlwaysBoard board = Script<MyTryAlwaysBoard>();
+            Do("drag 0-0 0-0", "hover 0-1");
             Assert.False(MyComplexTry.isWhiteTurn);
             Do(Around(0, 0));
             Assert.Equal(2, Count("red line"));
@@ -64,7 +65,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheLineCommandRefusesWhatIsNoLine()
+        public void TheLineCommandRefusesWhatIsNoLineAndEveryClientDrawsTheMoversColour()
         {
             Do("load online");
             MyComplexTry right = GameObject.Find("right player").GetComponent<MyComplexTry>();
@@ -78,6 +79,10 @@ namespace Tests
             command.Invoke(right, new object[] { false, "dot 0-0", "dot 0-1" });
             Assert.Equal(1, Count("red line"));
             Assert.True(MyComplexTry.isWhiteTurn);
+            MyComplexTry left = GameObject.Find("left player").GetComponent<MyComplexTry>();
+            left.isLocalPlayer = false;
+            typeof(MyComplexTry).GetMethod("RpcClientsInstantiateLine", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(left, new object[] { "vertical", -4f, -2.5f });
+            Assert.Equal(1, Count("blue line"));
         }
 
         [Fact]
