@@ -112,8 +112,6 @@ public class PlayWithBot : MonoBehaviour
                 player = Players.Red;
 
 
-                #region
-
                 Color tempImage = blueImage.color;
                 tempImage.a = .5f;
                 blueImage.color = tempImage;
@@ -121,7 +119,6 @@ public class PlayWithBot : MonoBehaviour
                 tempImage.a = 1f;
                 RedImage.color = tempImage;
 
-                #endregion
             }
             else
             {
@@ -133,15 +130,12 @@ public class PlayWithBot : MonoBehaviour
             if (!skipTurnForRed)
             {
                 player = Players.Blue;
-                #region
-
                 Color tempImage = RedImage.color;
                 tempImage.a = .5f;
                 RedImage.color = tempImage;
                 tempImage = blueImage.color;
                 tempImage.a = 1f;
                 blueImage.color = tempImage;
-                #endregion
             }
             else
             {
@@ -1369,13 +1363,9 @@ public class PlayWithBot : MonoBehaviour
     public void moveToNextLevel()
     {
 
-        #region
-
         ++settings.levelCounter;
         settings.replyCounter = 3;
         Application.LoadLevel(Application.loadedLevel);
-        #endregion
-
     }
 
     /// <summary>
@@ -1385,8 +1375,6 @@ public class PlayWithBot : MonoBehaviour
     /// </summary>
     public void retryCruntLevel()
     {
-        #region
-
         if (settings.levelCounter > 1)
             --settings.replyCounter;
         if (settings.replyCounter >= 0)
@@ -1398,7 +1386,6 @@ public class PlayWithBot : MonoBehaviour
         {
             noMoreRetry.gameObject.SetActive(true);
         }
-        #endregion
     }
 
     public void closeNoRetry()
