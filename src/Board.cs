@@ -204,19 +204,15 @@ public class Board : MonoBehaviour {
     public void makeLine(int XpointOne, int YpointOne, int XpointTwo, int YpointTwo) {
         if (XpointOne == XpointTwo) {
             if (YpointOne > YpointTwo) {
-                int temporaryVariable = YpointOne - 1;
-                Hlines[XpointOne, temporaryVariable] = true;
+                Hlines[XpointOne, YpointOne - 1] = true;
             } else if (YpointOne < YpointTwo) {
-                int temporaryVariable = YpointTwo - 1;
-                Hlines[XpointOne, temporaryVariable] = true;
+                Hlines[XpointOne, YpointTwo - 1] = true;
             }
         } else {
             if (XpointOne > XpointTwo) {
-                int temporaryVariable = XpointOne - 1;
-                VLines[temporaryVariable, YpointOne] = true;
+                VLines[XpointOne - 1, YpointOne] = true;
             } else if (XpointOne < XpointTwo) {
-                int temporaryVariable = XpointTwo - 1;
-                VLines[temporaryVariable, YpointOne] = true;
+                VLines[XpointTwo - 1, YpointOne] = true;
             }
         }
         CheckForAllBoxes();
@@ -234,19 +230,15 @@ public class Board : MonoBehaviour {
     public bool IsAlreadyHaveLine(int XpointOne, int YpointOne, int XpointTwo, int YpointTwo) {
         if (XpointOne == XpointTwo) {
             if (YpointOne > YpointTwo) {
-                int temporaryVariable = YpointOne - 1;
-                return Hlines[XpointOne, temporaryVariable];
+                return Hlines[XpointOne, YpointOne - 1];
             } else if (YpointOne < YpointTwo) {
-                int temporaryVariable = YpointTwo - 1;
-                return Hlines[XpointOne, temporaryVariable];
+                return Hlines[XpointOne, YpointTwo - 1];
             }
         } else {
             if (XpointOne > XpointTwo) {
-                int temporaryVariable = XpointOne - 1;
-                return VLines[temporaryVariable, YpointOne];
+                return VLines[XpointOne - 1, YpointOne];
             } else if (XpointOne < XpointTwo) {
-                int temporaryVariable = XpointTwo - 1;
-                return VLines[temporaryVariable, YpointOne];
+                return VLines[XpointTwo - 1, YpointOne];
             }
         }
         return true;
@@ -368,7 +360,7 @@ public class Board : MonoBehaviour {
     private void GiveOpponentRandomBox(Players player) {
         List<int> opponentIndex = new List<int>();
         for (int i = 0; i < allGenratedBoxes.Count; i++) {
-            if ((allGenratedBoxes[i].player != player)) {
+            if (allGenratedBoxes[i].player != player) {
                 opponentIndex.Add(i);
             }
         }

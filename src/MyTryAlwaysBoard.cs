@@ -105,31 +105,28 @@ public class MyTryAlwaysBoard : MonoBehaviour {
         {
             if (YpointOne > YpointTwo)
             {
-                int yMax = YpointOne - 1;
-                return Hlines[XpointOne, yMax];
+                return Hlines[XpointOne, YpointOne - 1];
 
             }
             else if (YpointOne < YpointTwo)
             {
 
-                int yMax = YpointTwo - 1;
-                Debug.Log(XpointOne + " and length : " + Hlines.GetLength(0) + "  and " + yMax + " length y :" + Hlines.GetLength(1));
-                return Hlines[XpointOne, yMax];
+                int y = YpointTwo - 1;
+                Debug.Log(XpointOne + " and length : " + Hlines.GetLength(0) + "  and " + y + " length y :" + Hlines.GetLength(1));
+                return Hlines[XpointOne, y];
             }
         }
         else
         {
             if (XpointOne > XpointTwo)
             {
-                int xMax = XpointOne - 1;
-                return VLines[xMax, YpointOne];
+                return VLines[XpointOne - 1, YpointOne];
 
 
             }
             else if (XpointOne < XpointTwo)
             {
-                int xMax = XpointTwo - 1;
-                return VLines[xMax, YpointOne];
+                return VLines[XpointTwo - 1, YpointOne];
             }
         }
         return true;
@@ -146,30 +143,26 @@ public class MyTryAlwaysBoard : MonoBehaviour {
         {
             if (YpointOne > YpointTwo)
             {
-                int yMax = YpointOne - 1;
-                Hlines[XpointOne, yMax] = true;
+                Hlines[XpointOne, YpointOne - 1] = true;
 
             }
             else if (YpointOne < YpointTwo)
             {
 
-                int yMax = YpointTwo - 1;
-                Hlines[XpointOne, yMax] = true;
+                Hlines[XpointOne, YpointTwo - 1] = true;
             }
         }
         else
         {
             if (XpointOne > XpointTwo)
             {
-                int xMax = XpointOne - 1;
-                VLines[xMax, YpointOne] = true;
+                VLines[XpointOne - 1, YpointOne] = true;
 
 
             }
             else if (XpointOne < XpointTwo)
             {
-                int xMax = XpointTwo - 1;
-                VLines[xMax, YpointOne] = true;
+                VLines[XpointTwo - 1, YpointOne] = true;
             }
         }
 
@@ -190,13 +183,13 @@ public class MyTryAlwaysBoard : MonoBehaviour {
                     GameObject secound = GameObject.Find("dot " + (i + 1) + "-" + (j + 1));
                     if (MyComplexTry.isWhiteTurn)
                     {
-                        GameObject tmp = Instantiate(BoxBluePlayer, new Vector3((first.transform.position.x + secound.transform.position.x) / 2,
+                        Instantiate(BoxBluePlayer, new Vector3((first.transform.position.x + secound.transform.position.x) / 2,
                         (first.transform.position.y + secound.transform.position.y) / 2,
                         first.transform.position.z), BoxBluePlayer.transform.rotation);
                     }
                     else
                     {
-                        GameObject tmp = Instantiate(BoxRedPlayer, new Vector3((first.transform.position.x + secound.transform.position.x) / 2,
+                        Instantiate(BoxRedPlayer, new Vector3((first.transform.position.x + secound.transform.position.x) / 2,
                         (first.transform.position.y + secound.transform.position.y) / 2,
                         first.transform.position.z), BoxRedPlayer.transform.rotation);
                     }

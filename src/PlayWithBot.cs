@@ -201,9 +201,6 @@ public class PlayWithBot : MonoBehaviour
         // Red is the human side, so the human always opens the match.
         player = Players.Red;
 
-        int[,] squares = new int[3, 1];
-
-
         // Initialize points array: 9 X 7
         points = new Transform[9, 7];
 
@@ -256,7 +253,7 @@ public class PlayWithBot : MonoBehaviour
             {
                 if (Input.GetMouseButtonDown(0))
                 {
-                    GameObject gm = (SelectWithTouch());
+                    GameObject gm = SelectWithTouch();
                     if (gm != null && gm.name.Contains("dot"))
                     {
                         firstDot = gm;
@@ -288,7 +285,7 @@ public class PlayWithBot : MonoBehaviour
                     switch (Input.GetTouch(0).phase)
                     {
                         case TouchPhase.Began:
-                            GameObject gm = (SelectWithTouchForMobile());
+                            GameObject gm = SelectWithTouchForMobile();
                             if (gm != null && gm.name.Contains("dot"))
                             {
                                 firstDot = gm;
@@ -360,11 +357,11 @@ public class PlayWithBot : MonoBehaviour
         int YpointOne = int.Parse(firstDot[1]);
         int XpointTwo = int.Parse(secoundDot[0]);
         int YpointTwo = int.Parse(secoundDot[1]);
-        if (((XpointOne - XpointTwo == 1 || XpointOne - XpointTwo == -1) && YpointOne == YpointTwo))
+        if ((XpointOne - XpointTwo == 1 || XpointOne - XpointTwo == -1) && YpointOne == YpointTwo)
         {
             return true;
         }
-        else if (((YpointOne - YpointTwo == 1 || YpointOne - YpointTwo == -1) && XpointOne == XpointTwo))
+        else if ((YpointOne - YpointTwo == 1 || YpointOne - YpointTwo == -1) && XpointOne == XpointTwo)
         {
             return true;
         }
@@ -476,7 +473,7 @@ public class PlayWithBot : MonoBehaviour
                 // at their midpoint; otherwise a vertical one does.
                 if (first.transform.position.x != secound.transform.position.x)
                 {
-                    InstantiateLine("horizontal", ((first.transform.position.x + secound.transform.position.x) / 2), first.transform.position.y);
+                    InstantiateLine("horizontal", (first.transform.position.x + secound.transform.position.x) / 2, first.transform.position.y);
                     CallMakeLine(first.name, secound.name);
 
 
@@ -514,26 +511,22 @@ public class PlayWithBot : MonoBehaviour
         {
             if (YpointOne > YpointTwo)
             {
-                int y = YpointOne - 1;
-                return Hlines[XpointOne, y];
+                return Hlines[XpointOne, YpointOne - 1];
             }
             else if (YpointOne < YpointTwo)
             {
-                int y = YpointTwo - 1;
-                return Hlines[XpointOne, y];
+                return Hlines[XpointOne, YpointTwo - 1];
             }
         }
         else
         {
             if (XpointOne > XpointTwo)
             {
-                int x = XpointOne - 1;
-                return VLines[x, YpointOne];
+                return VLines[XpointOne - 1, YpointOne];
             }
             else if (XpointOne < XpointTwo)
             {
-                int x = XpointTwo - 1;
-                return VLines[x, YpointOne];
+                return VLines[XpointTwo - 1, YpointOne];
 
 
             }
@@ -593,26 +586,22 @@ public class PlayWithBot : MonoBehaviour
         {
             if (YpointOne > YpointTwo)
             {
-                int y = YpointOne - 1;
-                Hlines[XpointOne, y] = true;
+                Hlines[XpointOne, YpointOne - 1] = true;
             }
             else if (YpointOne < YpointTwo)
             {
-                int y = YpointTwo - 1;
-                Hlines[XpointOne, y] = true;
+                Hlines[XpointOne, YpointTwo - 1] = true;
             }
         }
         else
         {
             if (XpointOne > XpointTwo)
             {
-                int x = XpointOne - 1;
-                VLines[x, YpointOne] = true;
+                VLines[XpointOne - 1, YpointOne] = true;
             }
             else if (XpointOne < XpointTwo)
             {
-                int x = XpointTwo - 1;
-                VLines[x, YpointOne] = true;
+                VLines[XpointTwo - 1, YpointOne] = true;
 
 
             }
@@ -845,18 +834,15 @@ public class PlayWithBot : MonoBehaviour
         if (indexToRandomlySelect.Count > 0)
         {
             int index = UnityEngine.Random.Range(0, indexToRandomlySelect.Count);
-            MyBoxDataType boxTopLaceOf;
             if (player == Players.Blue)
             {
                 GameObject temp = Instantiate(BoxBluePlayer, allGenratedBoxes[indexToRandomlySelect[index]].box.transform.position, BoxBluePlayer.transform.rotation);
-                boxTopLaceOf = new MyBoxDataType(temp, player);
-                allGenratedBoxes.Add(boxTopLaceOf);
+                allGenratedBoxes.Add(new MyBoxDataType(temp, player));
             }
             else
             {
                 GameObject temp = Instantiate(BoxRedPlayer, allGenratedBoxes[indexToRandomlySelect[index]].box.transform.position, BoxRedPlayer.transform.rotation);
-                boxTopLaceOf = new MyBoxDataType(temp, player);
-                allGenratedBoxes.Add(boxTopLaceOf);
+                allGenratedBoxes.Add(new MyBoxDataType(temp, player));
             }
 
 
@@ -1026,50 +1012,29 @@ public class PlayWithBot : MonoBehaviour
     {
         if (Hlines[XofBox, YofBox] == false)
         {
-            int x1 = XofBox + 0;
-            int y1 = YofBox + 0;
-            int x2 = XofBox + 0;
-            int y2 = YofBox + 1;
-
-
-            GameObject firstDot = GameObject.Find(string.Concat("dot ", x1, "-", y1));
-            GameObject secoundDot = GameObject.Find(string.Concat("dot ", x2, "-", y2));
+            GameObject firstDot = GameObject.Find(string.Concat("dot ", XofBox, "-", YofBox));
+            GameObject secoundDot = GameObject.Find(string.Concat("dot ", XofBox, "-", (YofBox + 1)));
             GenrateLine(firstDot, secoundDot);
 
         }
         else if (Hlines[XofBox + 1, YofBox] == false)
         {
-            int x1 = XofBox + 1;
-            int y1 = YofBox + 0;
-            int x2 = XofBox + 1;
-            int y2 = YofBox + 1;
-
-            GameObject firstDot = GameObject.Find(string.Concat("dot ", x1, "-", y1));
-            GameObject secoundDot = GameObject.Find(string.Concat("dot ", x2, "-", y2));
+            GameObject firstDot = GameObject.Find(string.Concat("dot ", (XofBox + 1), "-", YofBox));
+            GameObject secoundDot = GameObject.Find(string.Concat("dot ", (XofBox + 1), "-", (YofBox + 1)));
             GenrateLine(firstDot, secoundDot);
         }
         else if (VLines[XofBox, YofBox] == false)
         {
-            int x1 = XofBox + 0;
-            int y1 = YofBox + 0;
-            int x2 = XofBox + 1;
-            int y2 = YofBox + 0;
-
-            GameObject firstDot = GameObject.Find(string.Concat("dot ", x1, "-", y1));
-            GameObject secoundDot = GameObject.Find(string.Concat("dot ", x2, "-", y2));
+            GameObject firstDot = GameObject.Find(string.Concat("dot ", XofBox, "-", YofBox));
+            GameObject secoundDot = GameObject.Find(string.Concat("dot ", (XofBox + 1), "-", YofBox));
             GenrateLine(firstDot, secoundDot);
 
 
         }
         else if (VLines[XofBox, YofBox + 1] == false)
         {
-            int x1 = XofBox + 0;
-            int y1 = YofBox + 1;
-            int x2 = XofBox + 1;
-            int y2 = YofBox + 1;
-
-            GameObject firstDot = GameObject.Find(string.Concat("dot ", x1, "-", y1));
-            GameObject secoundDot = GameObject.Find(string.Concat("dot ", x2, "-", y2));
+            GameObject firstDot = GameObject.Find(string.Concat("dot ", XofBox, "-", (YofBox + 1)));
+            GameObject secoundDot = GameObject.Find(string.Concat("dot ", (XofBox + 1), "-", (YofBox + 1)));
             GenrateLine(firstDot, secoundDot);
         }
 
@@ -1148,8 +1113,7 @@ public class PlayWithBot : MonoBehaviour
         {
             if (redBoxCount() <= 5 && blueBoxCount() > 5)
                 NotfirstBoxes = false;
-            int temp = redBoxCount();
-            if (temp >= 5)
+            if (redBoxCount() >= 5)
             {
                 GameObject g = GameObject.Find("background");
                 g.GetComponent<SpriteRenderer>().color = new Color32(255, 0, 0, 255);
@@ -1159,8 +1123,7 @@ public class PlayWithBot : MonoBehaviour
         {
             if (redBoxCount() <= 10 && blueBoxCount() > 10)
                 NotfirstBoxes = false;
-            int temp = redBoxCount();
-            if (temp >= 10)
+            if (redBoxCount() >= 10)
             {
                 GameObject g = GameObject.Find("background");
                 g.GetComponent<SpriteRenderer>().color = new Color32(255, 0, 0, 255);
@@ -1175,8 +1138,7 @@ public class PlayWithBot : MonoBehaviour
             if (redBoxCount() <= 20 && blueBoxCount() > 20)
                 NotfirstBoxes = false;
 
-            int temp = redBoxCount();
-            if (temp >= 20)
+            if (redBoxCount() >= 20)
             {
                 GameObject g = GameObject.Find("background");
                 g.GetComponent<SpriteRenderer>().color = new Color32(255, 0, 0, 255);
