@@ -643,8 +643,8 @@ public class PlayWithBot : MonoBehaviour
                         nonThingFound = false;
                         // These are opposite corners of the box. The owned box is placed at their
                         // midpoint, at the first dot's depth.
-                        GameObject dot1 = GameObject.Find(string.Concat("dot ", i, "-", j));
-                        GameObject dot2 = GameObject.Find(string.Concat("dot ", (i + 1), "-", (j + 1)));
+                        GameObject dot1 = GameObject.Find("dot " + i + "-" + j);
+                        GameObject dot2 = GameObject.Find("dot " + (i + 1) + "-" + (j + 1));
                         if (player == Players.Blue)
                         {
                             GameObject temp = Instantiate(BoxBluePlayer, new Vector3((dot1.transform.position.x + dot2.transform.position.x) / 2, (dot1.transform.position.y + dot2.transform.position.y) / 2, dot1.transform.position.z), BoxBluePlayer.transform.rotation);
@@ -760,7 +760,7 @@ public class PlayWithBot : MonoBehaviour
         }
         if (indexToRandomlySelect.Count > 0)
         {
-            int index = UnityEngine.Random.Range(0, indexToRandomlySelect.Count);
+            int index = Random.Range(0, indexToRandomlySelect.Count);
             if (player == Players.Blue)
             {
                 Instantiate(boxExploiteBlue, allGenratedBoxes[indexToRandomlySelect[index]].box.transform.position, boxExploiteBlue.transform.rotation);
@@ -833,7 +833,7 @@ public class PlayWithBot : MonoBehaviour
         }
         if (indexToRandomlySelect.Count > 0)
         {
-            int index = UnityEngine.Random.Range(0, indexToRandomlySelect.Count);
+            int index = Random.Range(0, indexToRandomlySelect.Count);
             if (player == Players.Blue)
             {
                 GameObject temp = Instantiate(BoxBluePlayer, allGenratedBoxes[indexToRandomlySelect[index]].box.transform.position, BoxBluePlayer.transform.rotation);
@@ -965,7 +965,7 @@ public class PlayWithBot : MonoBehaviour
             {
                 if (getEdgeCountOfBox(i, j) < 2)
                 {
-                    arr.Add(string.Concat(i, "-", j));
+                    arr.Add(i + "-" + j);
                     flag = true;
 
                 }
@@ -974,7 +974,7 @@ public class PlayWithBot : MonoBehaviour
         if (flag)
         {
             // Entries are stored as "i-j" and split back, so "4-2" is box (4, 2).
-            string[] temp = arr[UnityEngine.Random.Range(0, arr.Count)].Split('-');
+            string[] temp = arr[Random.Range(0, arr.Count)].Split('-');
             checkForRemaningLine(int.Parse(temp[0]), int.Parse(temp[1]));
         }
         else
@@ -1012,29 +1012,29 @@ public class PlayWithBot : MonoBehaviour
     {
         if (Hlines[XofBox, YofBox] == false)
         {
-            GameObject firstDot = GameObject.Find(string.Concat("dot ", XofBox, "-", YofBox));
-            GameObject secoundDot = GameObject.Find(string.Concat("dot ", XofBox, "-", (YofBox + 1)));
+            GameObject firstDot = GameObject.Find("dot " + XofBox + "-" + YofBox);
+            GameObject secoundDot = GameObject.Find("dot " + XofBox + "-" + (YofBox + 1));
             GenrateLine(firstDot, secoundDot);
 
         }
         else if (Hlines[XofBox + 1, YofBox] == false)
         {
-            GameObject firstDot = GameObject.Find(string.Concat("dot ", (XofBox + 1), "-", YofBox));
-            GameObject secoundDot = GameObject.Find(string.Concat("dot ", (XofBox + 1), "-", (YofBox + 1)));
+            GameObject firstDot = GameObject.Find("dot " + (XofBox + 1) + "-" + YofBox);
+            GameObject secoundDot = GameObject.Find("dot " + (XofBox + 1) + "-" + (YofBox + 1));
             GenrateLine(firstDot, secoundDot);
         }
         else if (VLines[XofBox, YofBox] == false)
         {
-            GameObject firstDot = GameObject.Find(string.Concat("dot ", XofBox, "-", YofBox));
-            GameObject secoundDot = GameObject.Find(string.Concat("dot ", (XofBox + 1), "-", YofBox));
+            GameObject firstDot = GameObject.Find("dot " + XofBox + "-" + YofBox);
+            GameObject secoundDot = GameObject.Find("dot " + (XofBox + 1) + "-" + YofBox);
             GenrateLine(firstDot, secoundDot);
 
 
         }
         else if (VLines[XofBox, YofBox + 1] == false)
         {
-            GameObject firstDot = GameObject.Find(string.Concat("dot ", XofBox, "-", (YofBox + 1)));
-            GameObject secoundDot = GameObject.Find(string.Concat("dot ", (XofBox + 1), "-", (YofBox + 1)));
+            GameObject firstDot = GameObject.Find("dot " + XofBox + "-" + (YofBox + 1));
+            GameObject secoundDot = GameObject.Find("dot " + (XofBox + 1) + "-" + (YofBox + 1));
             GenrateLine(firstDot, secoundDot);
         }
 
@@ -1076,7 +1076,7 @@ public class PlayWithBot : MonoBehaviour
             {
                 if (getEdgeCountOfBox(i, j) < 2)
                 {
-                    arr.Add(string.Concat(i, "-", j));
+                    arr.Add(i + "-" + j);
                     flag = true;
 
                 }
@@ -1084,7 +1084,7 @@ public class PlayWithBot : MonoBehaviour
         }
         if (flag)
         {
-            string[] temp = arr[UnityEngine.Random.Range(0, arr.Count)].Split('-');
+            string[] temp = arr[Random.Range(0, arr.Count)].Split('-');
             checkForRemaningLine(int.Parse(temp[0]), int.Parse(temp[1]));
         }
         else
