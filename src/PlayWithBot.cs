@@ -1163,37 +1163,37 @@ public class PlayWithBot : MonoBehaviour
             if (tempBoxCount >= 8)
             {
 
-                Color tempImage4 = baj1.color;
-                tempImage4.a = 1f;
-                baj1.color = tempImage4;
+                Color tempImage = baj1.color;
+                tempImage.a = 1f;
+                baj1.color = tempImage;
                 trueCount++;
             }
             if (tempBoxCount >= 12)
             {
-                Color tempImage4 = baj2.color;
-                tempImage4.a = 1f;
-                baj2.color = tempImage4;
+                Color tempImage = baj2.color;
+                tempImage.a = 1f;
+                baj2.color = tempImage;
                 trueCount++;
             }
             if (tempBoxCount >= 16)
             {
-                Color tempImage4 = baj3.color;
-                tempImage4.a = 1f;
-                baj3.color = tempImage4;
+                Color tempImage = baj3.color;
+                tempImage.a = 1f;
+                baj3.color = tempImage;
                 trueCount++;
             }
             if (tempBoxCount >= 20)
             {
-                Color tempImage4 = baj4.color;
-                tempImage4.a = 1f;
-                baj4.color = tempImage4;
+                Color tempImage = baj4.color;
+                tempImage.a = 1f;
+                baj4.color = tempImage;
                 trueCount++;
             }
             if (tempBoxCount > 20)
             {
-                Color tempImage4 = baj5.color;
-                tempImage4.a = 1f;
-                baj5.color = tempImage4;
+                Color tempImage = baj5.color;
+                tempImage.a = 1f;
+                baj5.color = tempImage;
                 trueCount++;
             }
         }
@@ -1201,37 +1201,37 @@ public class PlayWithBot : MonoBehaviour
         {
             if (tempBoxCount >= 4)
             {
-                Color tempImage4 = baj1.color;
-                tempImage4.a = 1f;
-                baj1.color = tempImage4;
+                Color tempImage = baj1.color;
+                tempImage.a = 1f;
+                baj1.color = tempImage;
                 trueCount++;
             }
             if (tempBoxCount >= 6)
             {
-                Color tempImage4 = baj2.color;
-                tempImage4.a = 1f;
-                baj2.color = tempImage4;
+                Color tempImage = baj2.color;
+                tempImage.a = 1f;
+                baj2.color = tempImage;
                 trueCount++;
             }
             if (tempBoxCount >= 8)
             {
-                Color tempImage4 = baj3.color;
-                tempImage4.a = 1f;
-                baj3.color = tempImage4;
+                Color tempImage = baj3.color;
+                tempImage.a = 1f;
+                baj3.color = tempImage;
                 trueCount++;
             }
             if (tempBoxCount >= 10)
             {
-                Color tempImage4 = baj4.color;
-                tempImage4.a = 1f;
-                baj4.color = tempImage4;
+                Color tempImage = baj4.color;
+                tempImage.a = 1f;
+                baj4.color = tempImage;
                 trueCount++;
             }
             if (tempBoxCount > 10)
             {
-                Color tempImage4 = baj5.color;
-                tempImage4.a = 1f;
-                baj5.color = tempImage4;
+                Color tempImage = baj5.color;
+                tempImage.a = 1f;
+                baj5.color = tempImage;
                 trueCount++;
             }
 
@@ -1240,37 +1240,37 @@ public class PlayWithBot : MonoBehaviour
         {
             if (tempBoxCount >= 2)
             {
-                Color tempImage4 = baj1.color;
-                tempImage4.a = 1f;
-                baj1.color = tempImage4;
+                Color tempImage = baj1.color;
+                tempImage.a = 1f;
+                baj1.color = tempImage;
                 trueCount++;
             }
             if (tempBoxCount >= 3)
             {
-                Color tempImage4 = baj2.color;
-                tempImage4.a = 1f;
-                baj2.color = tempImage4;
+                Color tempImage = baj2.color;
+                tempImage.a = 1f;
+                baj2.color = tempImage;
                 trueCount++;
             }
             if (tempBoxCount >= 4)
             {
-                Color tempImage4 = baj3.color;
-                tempImage4.a = 1f;
-                baj3.color = tempImage4;
+                Color tempImage = baj3.color;
+                tempImage.a = 1f;
+                baj3.color = tempImage;
                 trueCount++;
             }
             if (tempBoxCount >= 5)
             {
-                Color tempImage4 = baj4.color;
-                tempImage4.a = 1f;
-                baj4.color = tempImage4;
+                Color tempImage = baj4.color;
+                tempImage.a = 1f;
+                baj4.color = tempImage;
                 trueCount++;
             }
             if (tempBoxCount > 5)
             {
-                Color tempImage4 = baj5.color;
-                tempImage4.a = 1f;
-                baj5.color = tempImage4;
+                Color tempImage = baj5.color;
+                tempImage.a = 1f;
+                baj5.color = tempImage;
                 trueCount++;
             }
         }
