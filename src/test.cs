@@ -23,13 +23,13 @@ public class test : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0))
         {
-            GameObject hitEnemy = SelectWithTouch();
+            GameObject hitObject = SelectWithTouch();
 
-            if (hitEnemy != null)
+            if (hitObject != null)
             {
-                if (hitEnemy.name.Contains("dot"))
+                if (hitObject.name.Contains("dot"))
                 {
-                    firstDot = hitEnemy;
+                    firstDot = hitObject;
                     startSelection = true;
 
                 }
